@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class Resizer : MonoBehaviour {
+	
+	private int lastWidth = Screen.width;
+	private int lastHeight = Screen.height;
+	
+	float height = 680;
+	float width = 1210;
+	
+	
+	void Start () {
+	}
+	
+	void AspectFixer() {
+		
+		Screen.SetResolution((int)width, (int)height, false);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+		if(Screen.width != lastWidth) {
+			// This keeps a 1.78:1 ratio, e.g. a width of 1210 gives a height of about 680. A width
+			// change takes precedence over a height change in the same frame.
+			height = Screen.width/1.78f;
+			lastWidth = Screen.width;
+			AspectFixer();
+		}
+		else if(Screen.height != lastHeight) {
+			width = Screen.height*1.78f;
+			lastHeight = Screen.height;
+			AspectFixer();
+		}
+		
+		Debug.Log("Size: " + Screen.width + "x" + Screen.height);
+		
+	}
+}
