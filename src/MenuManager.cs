@@ -676,6 +676,39 @@ public class MenuManager : MonoBehaviour {
 			if(dropdown_2.value == 1)
 				recordvalue = PlayerPrefs.GetInt("Record302");
 		}
+		
+		if(gamemode == 400)
+		{
+			if(dropdown_2.value == 0)
+				recordvalue = PlayerPrefs.GetInt("Record401");
+			
+			if(dropdown_2.value == 1)
+				recordvalue = PlayerPrefs.GetInt("Record402");
+		}
+		
+		if(gamemode == 500)
+		{
+			if(dropdown_3.value == 0)
+				recordvalue = PlayerPrefs.GetInt("Record501");
+			
+			if(dropdown_3.value == 1)
+				recordvalue = PlayerPrefs.GetInt("Record502");
+			
+			if(dropdown_3.value == 2)
+				recordvalue = PlayerPrefs.GetInt("Record503");
+		}
+		
+		if(gamemode == 600)
+		{
+			if(dropdown_3.value == 0)
+				recordvalue = PlayerPrefs.GetInt("Record601");
+			
+			if(dropdown_3.value == 1)
+				recordvalue = PlayerPrefs.GetInt("Record602");
+			
+			if(dropdown_3.value == 2)
+				recordvalue = PlayerPrefs.GetInt("Record603");
+		}
 
 		if(recordvalue > 0)
 			recordtext = "Your best score is " + recordvalue + " points.";

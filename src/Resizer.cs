@@ -14,6 +14,8 @@ public class Resizer : MonoBehaviour {
 	
 	void AspectFixer() {
 		
+		lastWidth = (int)width;
+		lastHeight = (int)height;
 		Screen.SetResolution((int)width, (int)height, false);
 	}
 	
@@ -23,13 +25,13 @@ public class Resizer : MonoBehaviour {
 		if(Screen.width != lastWidth) {
 			// This keeps a 1.78:1 ratio, e.g. a width of 1210 gives a height of about 680. A width
 			// change takes precedence over a height change in the same frame.
+			width = Screen.width;
 			height = Screen.width/1.78f;
-			lastWidth = Screen.width;
 			AspectFixer();
 		}
 		else if(Screen.height != lastHeight) {
+			height = Screen.height;
 			width = Screen.height*1.78f;
-			lastHeight = Screen.height;
 			AspectFixer();
 		}
 		

@@ -278,6 +278,7 @@ public class ShapeShiftManager : MonoBehaviour
 				countdown_timer.text = string.Empty + (int)timeremaining;
 
 				isSetup = true;
+				record = PlayerPrefs.GetInt("Record" + gamemode);
 				marking_correct.enabled = false;
 				marking_incorrect.enabled = false;
 
