@@ -275,6 +275,8 @@ public class ShapeShiftManager : MonoBehaviour
 						timeremaining = 20;
 				}
 
+				getreadytime = 4;
+				timeremaining += getreadytime;
 				countdown_timer.text = string.Empty + (int)timeremaining;
 
 				isSetup = true;

@@ -144,7 +144,12 @@ public class JobTests : PlayerTests
         GameData.GameMode = mode;
         GameData.Time = 60;
         player.Load(scene);
-        player.Wait(4.5);
+        player.Wait(1);
+        player.Key(KeyCode.Escape);
+        var screen = player.Render();
+        Assert.Contains("get_ready_count: ", screen);
+        Assert.DoesNotContain("quit_canvas", screen);
+        player.Wait(3.5);
         player.Key(KeyCode.Escape);
         string clock = TextOf(player, "countdown_timer");
         player.Wait(2);

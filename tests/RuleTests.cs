@@ -141,15 +141,4 @@ public class RuleTests : PlayerTests
         Assert.DoesNotContain("[button_answer5]", screen);
         Assert.DoesNotContain("[button_answer6]", screen);
     }
-
-    [Fact]
-    public void EscapeDuringGetReadyDoesNotPause()
-    {
-        var player = Start();
-        GameData.GameMode = 101;
-        player.Load("SpeedMath");
-        player.Wait(1);
-        player.Key(KeyCode.Escape);
-        Assert.DoesNotContain("quit_canvas", player.Render());
-    }
 }

@@ -36,6 +36,7 @@ public class Player
     };
 
     // Overlays that the scripts open themselves start hidden, with what they hold.
+    static readonly string[] Closed = { "quit_canvas", "button_unlockexercise" };
     static readonly string[] Popups = { "canvas_unlock", "popup", "iqpopup" };
     static readonly Dictionary<string, string> Parents = new Dictionary<string, string>
     {
@@ -119,7 +120,7 @@ public class Player
             if (Colours.TryGetValue(name, out var colour))
                 text.color = colour;
         }
-        if (name == "quit_canvas")
+        if (Closed.Contains(name))
             go.SetActive(false);
         if (Popups.Contains(name))
             ((Canvas)component).enabled = false;
