@@ -525,10 +525,10 @@ public class MissingSignsManager : MonoBehaviour {
 			// Division
 			if(buttonnumber == 3) {
 				signString = " ÷ ";
-				// The zero check runs first so the integer division below cannot divide by zero.
-				// Integer division truncates, so only exact quotients can match.
-				if( (eqNum1 == 0) || (eqNum2 == 0) ) { IncorrectAnswer(); }
-				else if(eqNum1 / eqNum2 == eqAnswer) { CorrectAnswer(); }
+				// A zero divisor is refused first so the integer division below cannot divide by zero.
+				// Integer division truncates, so the remainder must be 0 for an exact quotient to match.
+				if(eqNum2 == 0) { IncorrectAnswer(); }
+				else if( (eqNum1 % eqNum2 == 0) && (eqNum1 / eqNum2 == eqAnswer) ) { CorrectAnswer(); }
 				else { IncorrectAnswer(); }
 			}
 			

@@ -108,7 +108,7 @@ public class RuleTests : PlayerTests
         GameData.Time = 60;
         player.Load("MissingSigns");
         player.Wait(4.5);
-        foreach (var (first, second, answer, sign, right) in new[] { (2, 2, 4, 1, true), (2, 2, 4, 2, true), (5, 0, 5, 3, false), (0, 5, 0, 3, false) })
+        foreach (var (first, second, answer, sign, right) in new[] { (2, 2, 4, 1, true), (2, 2, 4, 2, true), (5, 0, 5, 3, false), (0, 5, 0, 3, true), (12, 11, 1, 3, false) })
         {
             SetField(player.Script, "eqNum1", first);
             SetField(player.Script, "eqNum2", second);
