@@ -35,12 +35,27 @@ public class Player
         ["pink"] = new Color(1, 0.4f, 0.7f),
     };
 
+    // The Balloon Burst order labels: their words, and where they stand (lowest on the left).
+    static readonly Dictionary<string, (string words, float x)> Labels = new Dictionary<string, (string, float)>
+    {
+        ["text_lowest"] = ("Lowest", -123), ["text_highest"] = ("Highest", 123),
+    };
+
     // Overlays that the scripts open themselves start hidden, with what they hold.
     static readonly string[] Closed = { "quit_canvas", "button_unlockexercise" };
     static readonly string[] Popups = { "canvas_unlock", "popup", "iqpopup" };
     static readonly Dictionary<string, string> Parents = new Dictionary<string, string>
     {
         ["button_watchad"] = "canvas_unlock", ["iqquitbutton"] = "iqpopup", ["results_iqscore"] = "iqpopup", ["results_iqanalysis"] = "iqpopup",
+        ["dropdown_2"] = "canvas_difficulty2", ["droptime_2"] = "canvas_difficulty2", ["dropdown_3"] = "canvas_difficulty3", ["droptime_3"] = "canvas_difficulty3",
+        ["Shape1"] = "button_answer1", ["Shape2"] = "button_answer2", ["Shape3"] = "button_answer3",
+        ["Shape4"] = "button_answer4", ["Shape5"] = "button_answer5", ["Shape6"] = "button_answer6",
+    };
+
+    // What the menu's dropdowns call when their value changes.
+    static readonly Dictionary<string, string> Wired = new Dictionary<string, string>
+    {
+        ["dropdown_2"] = "UpdateRecordString", ["dropdown_3"] = "UpdateRecordString", ["droptime_2"] = "TimeSelect", ["droptime_3"] = "TimeSelect",
     };
 
     readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -69,9 +84,15 @@ public class Player
 
     public MonoBehaviour Script => behaviours[0];
 
-    // Builds the scene from its scripts' public fields and runs each script's Start.
+    // Builds the scene from its scripts' public fields and runs each script's Start. A scene that
+    // isn't in the build is logged as an error, and the current scene stays.
     public void Load(string scene)
     {
+        if (!Scenes.ContainsKey(scene))
+        {
+            Debug.LogError("Scene '" + scene + "' is not in the build, so it can't be loaded.");
+            return;
+        }
         behaviours.Clear();
         objects.Clear();
         fadeEnd = -1;
@@ -90,6 +111,9 @@ public class Player
             }
             behaviours.Add(script);
         }
+        foreach (var (child, parent) in Parents)
+            if (objects.ContainsKey(child) && objects.ContainsKey(parent))
+                ((Component)objects[child]).gameObject.SetParent(((Component)objects[parent]).gameObject);
         foreach (var script in behaviours)
             Call(script, "Start");
         LoadRequested();
@@ -100,8 +124,6 @@ public class Player
         if (type == typeof(TextAsset))
             return Resources.Load<TextAsset>(name);
         var go = new GameObject(name);
-        if (Parents.TryGetValue(name, out var parent))
-            go.SetParent(((Component)objects[parent]).gameObject);
         if (type == typeof(GameObject))
         {
             go.AddComponent<Image>();
@@ -119,6 +141,11 @@ public class Player
             go.AddComponent<Outline>();
             if (Colours.TryGetValue(name, out var colour))
                 text.color = colour;
+            if (Labels.TryGetValue(name, out var label))
+            {
+                text.text = label.words;
+                go.transform.localPosition = new Vector3(label.x, 0, 0);
+            }
         }
         if (Closed.Contains(name))
             go.SetActive(false);
@@ -200,7 +227,11 @@ public class Player
         if (words[0] == "key" && words.Length == 2 && Enum.TryParse(words[1], out KeyCode key))
             Key(key);
         else if (words[0] == "set" && words.Length == 3 && Get<Dropdown>(words[1]) is Dropdown dropdown && int.TryParse(words[2], out number))
+        {
             dropdown.value = number;
+            if (Wired.TryGetValue(words[1], out var handler))
+                Tap(handler);
+        }
         else if (words[0] == "set" && words.Length == 3 && Get<Toggle>(words[1]) is Toggle toggle && bool.TryParse(words[2], out var on))
             toggle.isOn = on;
         else if (words[0] == "resize" && words.Length == 3 && int.TryParse(words[1], out number) && int.TryParse(words[2], out var height))
@@ -212,14 +243,21 @@ public class Player
         return null;
     }
 
+    // Hidden: disabled, inactive, faded out, on a closed canvas, or moved off the 1210x680 canvas.
     static bool Visible(Component component)
     {
-        if (component is Behaviour behaviour && !behaviour.enabled || !component.gameObject.activeInHierarchy || component is Graphic graphic && graphic.alpha <= 0)
+        if (component is Behaviour behaviour && !behaviour.enabled || !component.gameObject.activeInHierarchy
+            || component is Graphic graphic && graphic.alpha <= 0 && Time.time >= graphic.fadeEnd)
             return false;
-        for (var parent = component.gameObject.parent; parent != null; parent = parent.parent)
-            if (parent.GetComponent<Canvas>() is Canvas canvas && !canvas.enabled)
+        float x = 0, y = 0;
+        for (var go = component.gameObject; go != null; go = go.parent)
+        {
+            if (go.GetComponent<Canvas>() is Canvas canvas && !canvas.enabled)
                 return false;
-        return true;
+            x += go.transform.localPosition.x;
+            y += go.transform.localPosition.y;
+        }
+        return Math.Abs(x) <= 605 && Math.Abs(y) <= 340;
     }
 
     // What a person would see now, and the sounds played and the URL opened since the last screen.
@@ -232,12 +270,17 @@ public class Player
             if (found is Text text && text.text != "" && Visible(text))
             {
                 string ink = text.color.Equals(new Color(1, 1, 1)) ? "" : " (ink " + Colours.FirstOrDefault(c => c.Value.Equals(text.color)).Key + ")";
-                screen.Append(name + ": " + text.text.Replace("\n", "\n    ") + ink + "\n");
+                string moved = text.transform.localPosition.x == 0 ? "" : " (x " + text.transform.localPosition.x + ")";
+                screen.Append(name + ": " + text.text.Replace("\n", "\n    ") + ink + moved + "\n");
             }
             if (found is Button button && Visible(button))
                 screen.Append("[" + name + "] " + button.GetComponentInChildren<Text>().text + "\n");
             if (found is Image image && Visible(image))
                 screen.Append("image " + name + ": " + image.sprite?.name + "\n");
+            if (found is Toggle toggle && Visible(toggle))
+                screen.Append(name + ": " + (toggle.isOn ? "on" : "off") + "\n");
+            if (found is Dropdown dropdown && Visible(dropdown))
+                screen.Append(name + ": " + dropdown.value + "\n");
             if (found is Canvas canvas && Visible(canvas))
                 canvases.Add(name);
         }

@@ -5,12 +5,18 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = new Color(1, 1, 1);
-        // The alpha that the last CrossFadeAlpha ends at.
+        // The alpha that the last CrossFadeAlpha ends at, and when it ends on the host's clock.
         public float alpha = 1;
+        public double fadeEnd;
 
         public Transform rectTransform => transform;
 
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { this.alpha = alpha; }
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+        {
+            // A fade to the alpha that it already fades to ends no later than the one under way.
+            fadeEnd = alpha == this.alpha ? System.Math.Min(fadeEnd, Time.time + duration) : Time.time + duration;
+            this.alpha = alpha;
+        }
     }
 
     public class Image : Graphic
