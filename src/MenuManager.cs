@@ -160,6 +160,11 @@ public class MenuManager : MonoBehaviour {
 					SMstars.GetComponent<Image>().sprite = stars1;
 					starcount+=1;
 				}
+					
+				if(total/exercisecount < 5)
+				{
+					SMstars.GetComponent<Image>().sprite = stars0;
+				}
 			}
 			else
 			{
@@ -415,6 +420,11 @@ public class MenuManager : MonoBehaviour {
 				{
 					MSstars.GetComponent<Image>().sprite = stars1;
 					starcount+=1;
+				}
+					
+				if(total/exercisecount < 5)
+				{
+					MSstars.GetComponent<Image>().sprite = stars0;
 				}
 			}
 			else
@@ -1043,6 +1053,7 @@ public class MenuManager : MonoBehaviour {
 	public void UntriggerPopup()
 	{
 		popupanimatestep = 10;
+		CancelInvoke("ShowPopup");
 		CancelInvoke("HidePopup");
 		InvokeRepeating("HidePopup", 0.0f, 0.02f);
 	}

@@ -2,14 +2,16 @@ using UnityEngine;
 
 public class Resizer : MonoBehaviour {
 	
-	private int lastWidth = Screen.width;
-	private int lastHeight = Screen.height;
+	private int lastWidth;
+	private int lastHeight;
 	
 	float height = 680;
 	float width = 1210;
 	
 	
 	void Start () {
+		lastWidth = Screen.width;
+		lastHeight = Screen.height;
 	}
 	
 	void AspectFixer() {

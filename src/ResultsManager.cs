@@ -751,6 +751,10 @@ public class ResultsManager : MonoBehaviour
                 var options = new ShowOptions { resultCallback = HandleShowAdResult };
                 Advertisement.Show("video", options);
             }
+            else
+            {
+                this.animator.SetTrigger("FadeOut");
+            }
 
         }
 

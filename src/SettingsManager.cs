@@ -51,6 +51,7 @@ public class SettingsManager : MonoBehaviour
         // Hiding counts down from 10, so the popup shrinks from full size to zero with no
         // overshoot.
         popupanimatestep = 10;
+        CancelInvoke("ShowPopup");
         CancelInvoke("HidePopup");
         InvokeRepeating("HidePopup", 0, 0.02f);
     }

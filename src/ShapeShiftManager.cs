@@ -236,7 +236,7 @@ public class ShapeShiftManager : MonoBehaviour
 				else
 				{
 						// Countdown finished
-						CancelInvoke("AnimateEquation");
+						CancelInvoke("CreateShape");
 						ShowResults();
 						debug.text = "Done";
 				}

@@ -200,6 +200,9 @@ public class JobTests : PlayerTests
         UntilScene(player, "SpeedMath");
 
         player.Load("Results");
+        // Online with adverts on, but the advert has not loaded.
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Advertisement.gameId = null;
         player.Tap("QuitToMenu");
         UntilScene(player, "MainMenu");
     }
